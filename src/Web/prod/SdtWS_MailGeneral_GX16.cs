@@ -9,7 +9,6 @@ namespace GeneXus.Programs {
    {
       public SdtWS_MailGeneral_GX16( IGxContext context )
       {
-         this.context = context;
       }
 
       public void execute( long aP0_Servicio ,
@@ -50,8 +49,6 @@ namespace GeneXus.Programs {
             aP17_Errdescription = (string)response.Element( gxNs+"Errdescription");
          }
       }
-
-      protected IGxContext context ;
    }
 
 }
